@@ -1,0 +1,20 @@
+using NormeLor.Frame.Core.Common.Model;
+using NormeLor.Service.Plugin.FeiShu.Model;
+using System.Threading.Tasks;
+
+namespace NormeLor.Service.Plugin.FeiShu
+{
+    /// <summary>
+    /// Staff contract: create and update users, resign and reinstate by employee_id.
+    /// </summary>
+    public interface IUserService
+    {
+        Task<ResultBaseModel> CreateAsync(UserRequest department);
+
+        Task<ResultBaseModel> UpdateAsync(UserRequest department);
+
+        Task<ResultBaseModel> DeleteAsync(string employee_id, UserResignRequest department);
+
+        Task<ResultBaseModel> ResurrectAsync(string employee_id, UserResurrectRequest department);
+    }
+}
