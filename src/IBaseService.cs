@@ -11,7 +11,7 @@ namespace NormeLor.Service.Plugin.FeiShu
     {
         ResultBaseTModel<T> Http<T>(HttpMethodStatus httpMethod, string Url, object Post, string token = "");
 
-        Task<ResultBaseTModel<T>> HttpAsync<T>(HttpMethodStatus httpMethod, string Url, object Post,
+        Task<ResultBaseTModel<T>> HttpAsync<T>(HttpMethodStatus httpMethod, string Url, object Post = null,
             string token = "");
     }
 }
