@@ -16,5 +16,7 @@ namespace NormeLor.Service.Plugin.FeiShu
         Task<ResultBaseModel> DeleteAsync(string employee_id, UserResignRequest department);
 
         Task<ResultBaseModel> ResurrectAsync(string employee_id, UserResurrectRequest department);
+
+        Task<ResultBaseModel> UpdateContactAsync(UserContactRequest department);
     }
 }

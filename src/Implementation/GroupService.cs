@@ -71,9 +71,7 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
         public async Task<ResultBaseModel> UpdateAsync(GroupRequest Group)
         {
             ResultBaseModel result = new ResultBaseModel();
-            // This path starts with a slash while the create path does not, so both forms reach
-            // the shared service as given.
-            string url = "/open-apis/contact/v3/group/" + Group.group_id;
+            string url = "open-apis/contact/v3/group/" + Group.group_id;
 
             var jsons = await baseService.HttpAsync<FsBaseReqly<GroupReqly>>(HttpMethodStatus.Patch, url, Group);
             if (jsons.Success)
@@ -188,7 +186,6 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
                     // The helper's result replaces this one, so a failure on a later page leaves
                     // Success false and Value unset.
                     result = await ShowGroupUserPageListAsync(jsons.Value, url);
-                    result.Success = true;
                 }
                 else
                 {

@@ -94,7 +94,7 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
         public async Task<ResultBaseModel> DeleteAsync(string employee_id, UserResignRequest department)
         {
             ResultBaseModel result = new ResultBaseModel();
-            string url = "/open-apis/directory/v1/employees/" + employee_id + "?employee_id_type=employee_id";
+            string url = "open-apis/directory/v1/employees/" + employee_id + "?employee_id_type=employee_id";
 
             // The reply has no data payload, so success sets no Code.
             var jsons = await baseService.HttpAsync<FsBaseReqly>(HttpMethodStatus.Delete, url, department);

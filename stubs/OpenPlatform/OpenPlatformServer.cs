@@ -5,6 +5,7 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Routing;
 using Microsoft.Extensions.DependencyInjection;
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
@@ -22,6 +23,9 @@ namespace OpenPlatform
         internal const int NotFound = 20002;
         internal const int IdTaken = 20003;
         internal const int HasSubDepartments = 20004;
+        internal const int WrongState = 20005;
+        internal const int NotActiveEmployee = 20006;
+        internal const int NotMember = 20007;
 
         /// <summary>
         /// Builds the stand-in on the URLs that args give (--urls), with its data file's content.
@@ -61,88 +65,9 @@ namespace OpenPlatform
                 return issued ? await next(context) : Fail(InvalidTenantToken, "tenant access token is missing or invalid");
             });
             MapDepartments(api, state);
+            MapEmployees(api, state);
+            MapContact(api, state);
             return app;
-        }
-
-        static void MapDepartments(RouteGroupBuilder api, PlatformState state)
-        {
-            api.MapPost("directory/v1/departments", async (HttpRequest request) =>
-            {
-                JsonObject department = At(await ReadBodyAsync(request), "department") as JsonObject;
-                lock (state.Gate)
-                {
-                    if (department == null)
-                    {
-                        return Fail(InvalidRequest, "department is required");
-                    }
-                    if (string.IsNullOrWhiteSpace(Text(At(department, "name", "default_value"))))
-                    {
-                        return Fail(FieldRequired, "department name is required");
-                    }
-                    string parent = Text(department["parent_department_id"]);
-                    if (!state.IsDepartment(parent))
-                    {
-                        return Fail(NotFound, $"parent department {parent} not found");
-                    }
-                    string id = Text(department["custom_department_id"]);
-                    if (string.IsNullOrEmpty(id))
-                    {
-                        id = PlatformState.NewId("od-");
-                    }
-                    if (state.IsDepartment(id))
-                    {
-                        return Fail(IdTaken, $"department_id {id} is taken");
-                    }
-                    JsonObject stored = (JsonObject)department.DeepClone();
-                    stored["department_id"] = id;
-                    state.Departments[id] = stored;
-                    return Ok(new { department_id = id });
-                }
-            });
-
-            api.MapPatch("directory/v1/departments/{id}", async (string id, HttpRequest request) =>
-            {
-                JsonObject fields = At(await ReadBodyAsync(request), "department") as JsonObject;
-                lock (state.Gate)
-                {
-                    if (!state.Departments.TryGetValue(id, out JsonObject stored))
-                    {
-                        return Fail(NotFound, $"department {id} not found");
-                    }
-                    if (fields == null)
-                    {
-                        return Fail(InvalidRequest, "department is required");
-                    }
-                    if (fields["name"] != null && string.IsNullOrWhiteSpace(Text(At(fields, "name", "default_value"))))
-                    {
-                        return Fail(FieldRequired, "department name is required");
-                    }
-                    string parent = Text(fields["parent_department_id"]);
-                    if (parent != null && (parent == id || !state.IsDepartment(parent)))
-                    {
-                        return Fail(NotFound, $"parent department {parent} not found");
-                    }
-                    Merge(stored, fields, "department_id", "custom_department_id");
-                    return Ok(new { department_id = id });
-                }
-            });
-
-            api.MapDelete("directory/v1/departments/{id}", (string id) =>
-            {
-                lock (state.Gate)
-                {
-                    if (!state.Departments.ContainsKey(id))
-                    {
-                        return Fail(NotFound, $"department {id} not found");
-                    }
-                    if (state.Departments.Values.Any(d => Text(d["parent_department_id"]) == id))
-                    {
-                        return Fail(HasSubDepartments, $"department {id} has sub-departments");
-                    }
-                    state.Departments.Remove(id);
-                    return Ok();
-                }
-            });
         }
 
         internal static IResult Ok(object data = null) => Results.Json(new { code = 0, msg = "success", data });
@@ -180,6 +105,26 @@ namespace OpenPlatform
             }
             return node;
         }
+
+        /// <summary>
+        /// One page of items: page_token is the offset of the page, page_size (50 when not given)
+        /// its length.
+        /// </summary>
+        internal static IResult Page(IReadOnlyList<JsonNode> items, HttpRequest request)
+        {
+            int size = int.TryParse(request.Query["page_size"], out int given) && given > 0 ? given : 50;
+            string token = request.Query["page_token"];
+            int start = 0;
+            if (!string.IsNullOrEmpty(token) && (!int.TryParse(token, out start) || start < 0 || start > items.Count))
+            {
+                return Fail(InvalidRequest, $"page_token {token} is invalid");
+            }
+            JsonNode[] page = items.Skip(start).Take(size).ToArray();
+            bool hasMore = start + page.Length < items.Count;
+            return Ok(new { items = page, has_more = hasMore, page_token = hasMore ? (start + page.Length).ToString() : string.Empty });
+        }
+
+        internal static List<string> Texts(JsonNode node) => (node as JsonArray ?? new JsonArray()).Select(Text).ToList();
 
         internal static string Text(JsonNode node) => node is JsonValue value && value.TryGetValue(out string text) ? text : null;
 

@@ -13,6 +13,33 @@ namespace OpenPlatform
     {
         public string app_id { get; set; }
         public string app_secret { get; set; }
+        public List<JsonNode> job_titles { get; set; } = new List<JsonNode>();
+        /// <summary>
+        /// The subscriptions, but for assigned_seats, which is counted from the employees.
+        /// </summary>
+        public List<JsonObject> subscriptions { get; set; } = new List<JsonObject>();
+    }
+
+    /// <summary>
+    /// An employee: the fields as sent and updated, and what the platform keeps beside them.
+    /// </summary>
+    public class StaffMember
+    {
+        public JsonObject Fields { get; set; }
+        public bool Active { get; set; } = true;
+        public List<string> Subscriptions { get; set; }
+        public string EmployeeNo { get; set; }
+        public string OpenId { get; set; }
+        public string UnionId { get; set; }
+    }
+
+    /// <summary>
+    /// A user group and its members' employee IDs, in the order they were added.
+    /// </summary>
+    public class UserGroup
+    {
+        public JsonObject Fields { get; set; }
+        public List<string> Members { get; } = new List<string>();
     }
 
     /// <summary>
@@ -24,6 +51,8 @@ namespace OpenPlatform
         public PlatformData Data { get; }
         public HashSet<string> TenantTokens { get; } = new HashSet<string>();
         public Dictionary<string, JsonObject> Departments { get; } = new Dictionary<string, JsonObject>();
+        public Dictionary<string, StaffMember> Employees { get; } = new Dictionary<string, StaffMember>();
+        public Dictionary<string, UserGroup> Groups { get; } = new Dictionary<string, UserGroup>();
 
         public PlatformState(PlatformData data)
         {
@@ -34,6 +63,8 @@ namespace OpenPlatform
         /// "0" is the root department, which always exists.
         /// </summary>
         public bool IsDepartment(string id) => id == "0" || (id != null && Departments.ContainsKey(id));
+
+        public bool IsActiveEmployee(string id) => id != null && Employees.TryGetValue(id, out StaffMember member) && member.Active;
 
         public static string NewId(string prefix) => prefix + Convert.ToHexString(RandomNumberGenerator.GetBytes(16)).ToLowerInvariant();
     }
