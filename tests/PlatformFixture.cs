@@ -30,6 +30,7 @@ namespace NormeLor.Service.Plugin.FeiShu.Tests
                 AppID = State.Data.app_id,
                 AppSecret = State.Data.app_secret,
                 WebSite,
+                PassportSite = WebSite,
                 Scope = ""
             }));
         }

@@ -50,7 +50,7 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
         {
             ResultBaseTModel<WebUserInfoReqly> result = new ResultBaseTModel<WebUserInfoReqly>();
 
-            string url = "https://open.feishu.cn/open-apis/authen/v1/user_info";
+            string url = FsConfig.WebSite + "open-apis/authen/v1/user_info";
 
             FsBaseReqly<WebUserInfoReqly> Ticket = new FsBaseReqly<WebUserInfoReqly>();
 
@@ -135,7 +135,7 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
         {
             ResultBaseTModel<WebPassportUserInfoReqly> result = new ResultBaseTModel<WebPassportUserInfoReqly>();
 
-            string url = "https://passport.feishu.cn/suite/passport/oauth/userinfo";
+            string url = FsConfig.PassportSite + "suite/passport/oauth/userinfo";
 
             WebPassportUserInfoReqly Ticket = new WebPassportUserInfoReqly();
 
@@ -199,7 +199,7 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
             ResultBaseModel result = new ResultBaseModel();
             if (FsConfig.IsAuthorize == false)
             {
-                string url = "https://passport.feishu.cn/suite/passport/oauth/token";
+                string url = FsConfig.PassportSite + "suite/passport/oauth/token";
 
                 FsTokenUserReqly Ticket = new FsTokenUserReqly();
                 try

@@ -22,6 +22,10 @@ namespace NormeLor.Service.Plugin.FeiShu.Model
         /// </summary>
         public string WebSite { get; set; }
         /// <summary>
+        /// 登录域名
+        /// </summary>
+        public string PassportSite { get; set; }
+        /// <summary>
         /// 范围
         /// </summary>
         public string Scope { get; set; }

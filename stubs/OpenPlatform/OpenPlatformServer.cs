@@ -26,6 +26,9 @@ namespace OpenPlatform
         internal const int WrongState = 20005;
         internal const int NotActiveEmployee = 20006;
         internal const int NotMember = 20007;
+        internal const int InvalidClient = 20301;
+        internal const int InvalidGrant = 20302;
+        internal const int InvalidUserToken = 20310;
 
         /// <summary>
         /// Builds the stand-in on the URLs that args give (--urls), with its data file's content.
@@ -52,6 +55,8 @@ namespace OpenPlatform
                 }
                 return Results.Json(new { code = 0, msg = "success", tenant_access_token = token, expire = 7200 });
             });
+
+            MapSignIn(app, state);
 
             RouteGroupBuilder api = app.MapGroup("open-apis");
             api.AddEndpointFilter(async (context, next) =>

@@ -13,6 +13,8 @@ namespace OpenPlatform
     {
         public string app_id { get; set; }
         public string app_secret { get; set; }
+        public string tenant_key { get; set; }
+        public int user_token_expires_in { get; set; }
         public List<JsonNode> job_titles { get; set; } = new List<JsonNode>();
         /// <summary>
         /// The subscriptions, but for assigned_seats, which is counted from the employees.
@@ -31,6 +33,16 @@ namespace OpenPlatform
         public string EmployeeNo { get; set; }
         public string OpenId { get; set; }
         public string UnionId { get; set; }
+    }
+
+    /// <summary>
+    /// A one-time sign-in code: who signed in, and where the code was sent.
+    /// </summary>
+    public class SignInCode
+    {
+        public string EmployeeId { get; set; }
+        public string RedirectUri { get; set; }
+        public string Scope { get; set; }
     }
 
     /// <summary>
@@ -53,6 +65,11 @@ namespace OpenPlatform
         public Dictionary<string, JsonObject> Departments { get; } = new Dictionary<string, JsonObject>();
         public Dictionary<string, StaffMember> Employees { get; } = new Dictionary<string, StaffMember>();
         public Dictionary<string, UserGroup> Groups { get; } = new Dictionary<string, UserGroup>();
+        public Dictionary<string, SignInCode> SignInCodes { get; } = new Dictionary<string, SignInCode>();
+        /// <summary>
+        /// Each user access token and the employee_id it signs in.
+        /// </summary>
+        public Dictionary<string, string> UserTokens { get; } = new Dictionary<string, string>();
 
         public PlatformState(PlatformData data)
         {
