@@ -13,9 +13,9 @@ namespace NormeLor.Service.Plugin.FeiShu.Tests
             this.platform = platform;
         }
 
-        private static DepartmentRequest Department(string id, string name, string parent = "0") => new DepartmentRequest
+        private static DepartmentRequest Department(string id, string name) => new DepartmentRequest
         {
-            department = new Department { custom_department_id = id, name = new DepartmentName { default_value = name }, parent_department_id = parent, enabled_status = true }
+            department = new Department { custom_department_id = id, name = new DepartmentName { default_value = name }, parent_department_id = "0", enabled_status = true }
         };
 
         [Fact]
