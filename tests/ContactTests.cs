@@ -78,7 +78,7 @@ namespace NormeLor.Service.Plugin.FeiShu.Tests
         }
 
         [Fact]
-        public async Task GroupMembers_ComeBackWholeAcrossPages()
+        public async Task GroupMembers_ComeBackWholeAcrossPagesOrNotAtAll()
         {
             IGroupService groups = platform.Resolve<IGroupService>();
             IUserService users = platform.Resolve<IUserService>();
@@ -91,9 +91,14 @@ namespace NormeLor.Service.Plugin.FeiShu.Tests
             await groups.CreateGroupUserListAsync("g-many", Members(ids));
 
             var listed = await groups.ShowGroupUserListAsync("g-many");
+            platform.BeforeRequest = context => { if (context.Request.Query["page_token"] == "50") platform.State.Groups.Remove("g-many"); };
+            var secondPageFailed = await groups.ShowGroupUserListAsync("g-many");
+            platform.BeforeRequest = null;
 
             Assert.True(listed.Success, listed.Msg);
             Assert.Equal(ids, listed.Value.Select(m => m.member_id));
+            Assert.False(secondPageFailed.Success);
+            Assert.Null(secondPageFailed.Value);
         }
     }
 }

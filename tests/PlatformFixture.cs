@@ -1,4 +1,5 @@
 using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
 using NormeLor.Service.Plugin.Caches;
 using NormeLor.Service.Plugin.FeiShu;
@@ -17,10 +18,15 @@ namespace NormeLor.Service.Plugin.FeiShu.Tests
         public WebApplication Server { get; private set; }
         public PlatformState State => Server.Services.GetRequiredService<PlatformState>();
         public string WebSite { get; private set; }
+        /// <summary>
+        /// Runs before the stand-in answers each request, so a test can change its state between pages.
+        /// </summary>
+        public Action<HttpContext> BeforeRequest { get; set; }
 
         public async Task InitializeAsync()
         {
             Server = OpenPlatformServer.Create(new[] { "--urls", "http://127.0.0.1:0", "--Logging:LogLevel:Default=Warning" });
+            Server.Use(async (context, next) => { BeforeRequest?.Invoke(context); await next(); });
             await Server.StartAsync();
             WebSite = Server.Urls.First() + "/";
             Directory.CreateDirectory(Path.Combine(AppContext.BaseDirectory, "config"));

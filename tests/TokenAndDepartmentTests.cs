@@ -1,4 +1,7 @@
+using NormeLor.Frame.Core.Common.Model;
+using NormeLor.Service.Plugin.FeiShu.Implementation;
 using NormeLor.Service.Plugin.FeiShu.Model;
+using System.Reflection;
 using Xunit;
 
 namespace NormeLor.Service.Plugin.FeiShu.Tests
@@ -31,6 +34,30 @@ namespace NormeLor.Service.Plugin.FeiShu.Tests
             Assert.Contains(first.Code, platform.State.TenantTokens);
             Assert.InRange(DateTime.Parse(first.Msg), DateTime.Now.AddSeconds(7100), DateTime.Now.AddSeconds(7200));
             Assert.Equal(first.Code, second.Code);
+        }
+
+        [Fact]
+        public async Task TenantToken_FailsWhileTheConfigCannotBeReadAndIsFetchedOnceItCan()
+        {
+            FieldInfo config = typeof(TokenService).GetField("Config", BindingFlags.NonPublic | BindingFlags.Static);
+            object loaded = config.GetValue(null);
+            string file = Path.Combine(AppContext.BaseDirectory, "config", "FeiShu.json");
+            File.Move(file, file + ".moved");
+            ResultBaseModel missing;
+            try
+            {
+                config.SetValue(null, null);
+                missing = await platform.Resolve<ITokenService>().ShowTenantAccessTokenRedisAsync();
+            }
+            finally
+            {
+                File.Move(file + ".moved", file);
+            }
+            var readAgain = await platform.Resolve<ITokenService>().ShowTenantAccessTokenRedisAsync();
+            config.SetValue(null, loaded);
+
+            Assert.False(missing.Success);
+            Assert.True(readAgain.Success, readAgain.Msg);
         }
 
         [Fact]

@@ -44,9 +44,8 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
                 else
                 {
                     result.Success = false;
-                    // res.Value is assumed to be non-null here.
-                    result.Code = res.Value.code.ToString();
-                    result.Msg = res.Value.msg;
+                    result.Code = res.Value?.code.ToString();
+                    result.Msg = res.Value?.msg;
                 }
             }
             else
@@ -82,8 +81,8 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
                 else
                 {
                     result.Success = false;
-                    result.Code = res.Value.code.ToString();
-                    result.Msg = res.Value.msg;
+                    result.Code = res.Value?.code.ToString();
+                    result.Msg = res.Value?.msg;
                 }
             }
             else
@@ -116,8 +115,8 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
                 else
                 {
                     result.Success = false;
-                    result.Code = res.Value.code.ToString();
-                    result.Msg = res.Value.msg;
+                    result.Code = res.Value?.code.ToString();
+                    result.Msg = res.Value?.msg;
                 }
             }
             else

@@ -41,8 +41,8 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
                 else
                 {
                     result.Success = false;
-                    result.Code = res.Value.code.ToString();
-                    result.Msg = res.Value.msg;
+                    result.Code = res.Value?.code.ToString();
+                    result.Msg = res.Value?.msg;
                 }
             }
             else

@@ -49,8 +49,8 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
                 else
                 {
                     result.Success = false;
-                    result.Code = jsons.Value.code.ToString();
-                    result.Msg = jsons.Value.msg;
+                    result.Code = jsons.Value?.code.ToString();
+                    result.Msg = jsons.Value?.msg;
                 }
             }
             else
@@ -84,8 +84,8 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
                 else
                 {
                     result.Success = false;
-                    result.Code = jsons.Value.code.ToString();
-                    result.Msg = jsons.Value.msg;
+                    result.Code = jsons.Value?.code.ToString();
+                    result.Msg = jsons.Value?.msg;
                 }
             }
             else
@@ -117,8 +117,8 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
                 else
                 {
                     result.Success = false;
-                    result.Code = jsons.Value.code.ToString();
-                    result.Msg = jsons.Value.msg;
+                    result.Code = jsons.Value?.code.ToString();
+                    result.Msg = jsons.Value?.msg;
                 }
             }
             else
@@ -149,8 +149,8 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
                 else
                 {
                     result.Success = false;
-                    result.Code = jsons.Value.code.ToString();
-                    result.Msg = jsons.Value.msg;
+                    result.Code = jsons.Value?.code.ToString();
+                    result.Msg = jsons.Value?.msg;
                 }
             }
             else
@@ -190,8 +190,8 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
                 else
                 {
                     result.Success = false;
-                    result.Code = jsons.Value.code.ToString();
-                    result.Msg = jsons.Value.msg;
+                    result.Code = jsons.Value?.code.ToString();
+                    result.Msg = jsons.Value?.msg;
                 }
             }
             else

@@ -43,8 +43,8 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
                 else
                 {
                     result.Success = false;
-                    result.Code = jsons.Value.code.ToString();
-                    result.Msg = jsons.Value.msg;
+                    result.Code = jsons.Value?.code.ToString();
+                    result.Msg = jsons.Value?.msg;
                 }
             }
             else

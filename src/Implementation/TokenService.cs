@@ -39,7 +39,7 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
 
         /// <summary>
         /// Loads the config file once into a static field shared by every instance; a read error is
-        /// swallowed and leaves Config null, so it is tried again on the next call.
+        /// logged and leaves Config null, so it is tried again on the next call.
         /// </summary>
         public FsConfig ReadConfig()
         {
@@ -52,9 +52,9 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
                 {
                     Config = configHelper.Reader<FsConfig>(filecon);
                 }
-                catch
+                catch (Exception ex)
                 {
-
+                    _logger.LogError(ex.Message);
                 }
             }
             return Config;
@@ -65,6 +65,10 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
         /// </summary>
         public async Task<ResultBaseModel> ShowTenantAccessTokenRedisAsync()
         {
+            if (ReadConfig() == null)
+            {
+                return new ResultBaseModel { Msg = "config/FeiShu.json could not be read" };
+            }
             string key = "ShowFsAccessToken-" + Config.AppID;
             var result = await redisCachesService.StringGetAsync(key, (ResultBaseModel)null);
             if (result == null)

@@ -43,8 +43,8 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
                 else
                 {
                     result.Success = false;
-                    result.Code = jsons.Value.code.ToString();
-                    result.Msg = jsons.Value.msg;
+                    result.Code = jsons.Value?.code.ToString();
+                    result.Msg = jsons.Value?.msg;
                 }
             }
             else
@@ -76,8 +76,8 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
                 else
                 {
                     result.Success = false;
-                    result.Code = jsons.Value.code.ToString();
-                    result.Msg = jsons.Value.msg;
+                    result.Code = jsons.Value?.code.ToString();
+                    result.Msg = jsons.Value?.msg;
                 }
             }
             else
@@ -107,8 +107,8 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
                 else
                 {
                     result.Success = false;
-                    result.Code = jsons.Value.code.ToString();
-                    result.Msg = jsons.Value.msg;
+                    result.Code = jsons.Value?.code.ToString();
+                    result.Msg = jsons.Value?.msg;
                 }
             }
             else
@@ -140,8 +140,8 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
                 else
                 {
                     result.Success = false;
-                    result.Code = jsons.Value.code.ToString();
-                    result.Msg = jsons.Value.msg;
+                    result.Code = jsons.Value?.code.ToString();
+                    result.Msg = jsons.Value?.msg;
                 }
             }
             else
@@ -173,8 +173,8 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
                 else
                 {
                     result.Success = false;
-                    result.Code = jsons.Value.code.ToString();
-                    result.Msg = jsons.Value.msg;
+                    result.Code = jsons.Value?.code.ToString();
+                    result.Msg = jsons.Value?.msg;
                 }
             }
             else

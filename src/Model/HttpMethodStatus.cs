@@ -34,7 +34,7 @@ namespace NormeLor.Service.Plugin.FeiShu.Model
         /// Delete
         /// </summary>
         [Description("Delete")]
-        [Display(Name = "PatDeletech", Description = "Delete")]
+        [Display(Name = "Delete", Description = "Delete")]
         Delete = 4
     }
 }
