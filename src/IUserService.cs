@@ -9,14 +9,14 @@ namespace NormeLor.Service.Plugin.FeiShu
     /// </summary>
     public interface IUserService
     {
-        Task<ResultBaseModel> CreateAsync(UserRequest department);
+        Task<ResultBaseModel> CreateAsync(UserRequest user);
 
-        Task<ResultBaseModel> UpdateAsync(UserRequest department);
+        Task<ResultBaseModel> UpdateAsync(UserRequest user);
 
-        Task<ResultBaseModel> DeleteAsync(string employee_id, UserResignRequest department);
+        Task<ResultBaseModel> DeleteAsync(string employee_id, UserResignRequest resign);
 
-        Task<ResultBaseModel> ResurrectAsync(string employee_id, UserResurrectRequest department);
+        Task<ResultBaseModel> ResurrectAsync(string employee_id, UserResurrectRequest resurrect);
 
-        Task<ResultBaseModel> UpdateContactAsync(UserContactRequest department);
+        Task<ResultBaseModel> UpdateContactAsync(UserContactRequest contact);
     }
 }

@@ -25,12 +25,12 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
         /// Creates an employee; IDs in the query are taken as employee_id and department_id types,
         /// and Code returns the new employee_id.
         /// </summary>
-        public async Task<ResultBaseModel> CreateAsync(UserRequest department)
+        public async Task<ResultBaseModel> CreateAsync(UserRequest user)
         {
             ResultBaseModel result = new ResultBaseModel();
             string url = "open-apis/directory/v1/employees" + "?employee_id_type=employee_id&department_id_type=department_id";
 
-            var jsons = await baseService.HttpAsync<FsBaseReqly<UserReqly>>(HttpMethodStatus.Post, url, department);
+            var jsons = await baseService.HttpAsync<FsBaseReqly<UserReqly>>(HttpMethodStatus.Post, url, user);
             if (jsons.Success)
             {
                 if (jsons.Value?.code == 0)
@@ -60,12 +60,12 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
         /// The employee to update is identified by employee.custom_employee_id, read as an
         /// employee_id in the query.
         /// </summary>
-        public async Task<ResultBaseModel> UpdateAsync(UserRequest department)
+        public async Task<ResultBaseModel> UpdateAsync(UserRequest user)
         {
             ResultBaseModel result = new ResultBaseModel();
-            string url = "open-apis/directory/v1/employees/" + department.employee.custom_employee_id + "?employee_id_type=employee_id&department_id_type=department_id";
+            string url = "open-apis/directory/v1/employees/" + user.employee.custom_employee_id + "?employee_id_type=employee_id&department_id_type=department_id";
 
-            var jsons = await baseService.HttpAsync<FsBaseReqly<UserReqly>>(HttpMethodStatus.Patch, url, department);
+            var jsons = await baseService.HttpAsync<FsBaseReqly<UserReqly>>(HttpMethodStatus.Patch, url, user);
             if (jsons.Success)
             {
                 if (jsons.Value?.code == 0)
@@ -91,13 +91,13 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
         /// <summary>
         /// Removes an employee; the resign request is sent as the body of the DELETE.
         /// </summary>
-        public async Task<ResultBaseModel> DeleteAsync(string employee_id, UserResignRequest department)
+        public async Task<ResultBaseModel> DeleteAsync(string employee_id, UserResignRequest resign)
         {
             ResultBaseModel result = new ResultBaseModel();
             string url = "open-apis/directory/v1/employees/" + employee_id + "?employee_id_type=employee_id";
 
             // The reply has no data payload, so success sets no Code.
-            var jsons = await baseService.HttpAsync<FsBaseReqly>(HttpMethodStatus.Delete, url, department);
+            var jsons = await baseService.HttpAsync<FsBaseReqly>(HttpMethodStatus.Delete, url, resign);
             if (jsons.Success)
             {
                 if (jsons.Value?.code == 0)
@@ -123,14 +123,14 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
         /// 身份复活
         /// </summary>
         /// <param name="employee_id"></param>
-        /// <param name="department"></param>
+        /// <param name="resurrect"></param>
         /// <returns></returns>
-        public async Task<ResultBaseModel> ResurrectAsync(string employee_id, UserResurrectRequest department)
+        public async Task<ResultBaseModel> ResurrectAsync(string employee_id, UserResurrectRequest resurrect)
         {
             ResultBaseModel result = new ResultBaseModel();
             string url = "open-apis/directory/v1/employees/" + employee_id + "/resurrect?employee_id_type=employee_id&department_id_type=department_id";
 
-            var jsons = await baseService.HttpAsync<FsBaseReqly>(HttpMethodStatus.Post, url, department);
+            var jsons = await baseService.HttpAsync<FsBaseReqly>(HttpMethodStatus.Post, url, resurrect);
             if (jsons.Success)
             {
                 if (jsons.Value?.code == 0)
@@ -155,14 +155,14 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
         /// <summary>
         /// 更新联系人
         /// </summary>
-        /// <param name="department"></param>
+        /// <param name="contact"></param>
         /// <returns></returns>
-        public async Task<ResultBaseModel> UpdateContactAsync(UserContactRequest department)
+        public async Task<ResultBaseModel> UpdateContactAsync(UserContactRequest contact)
         {
             ResultBaseModel result = new ResultBaseModel();
-            string url = "open-apis/directory/v1/employees/" + department.name + "?employee_id_type=employee_id&department_id_type=department_id";
+            string url = "open-apis/directory/v1/employees/" + contact.name + "?employee_id_type=employee_id&department_id_type=department_id";
 
-            var jsons = await baseService.HttpAsync<FsBaseReqly<UserReqly>>(HttpMethodStatus.Patch, url, department);
+            var jsons = await baseService.HttpAsync<FsBaseReqly<UserReqly>>(HttpMethodStatus.Patch, url, contact);
             if (jsons.Success)
             {
                 if (jsons.Value?.code == 0)
