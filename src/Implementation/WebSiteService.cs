@@ -25,7 +25,7 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
         /// <summary>
         /// Default scope for the authorize link, used when the caller passes no scope.
         /// </summary>
-        private readonly string Socope = "contact:user.employee_id:readonly contact:user.base:readonly";
+        private readonly string DefaultScope = "contact:user.employee_id:readonly contact:user.base:readonly";
         /// <summary>
         /// Hash names kept apart so web and QR logins never read each other's cached tokens.
         /// </summary>
@@ -118,13 +118,13 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
             string url = "https://accounts.feishu.cn/open-apis/authen/v1/authorize";
             if (string.IsNullOrEmpty(Scope))
             {
-                Scope = Socope;
+                Scope = DefaultScope;
             }
             // Both values are URL-encoded because they contain characters such as ':', '/' and
             // spaces.
             var redirect_uri = HttpUtility.UrlEncode(redirectUrl);
-            var socope = HttpUtility.UrlEncode(Scope);
-            return $"{url}?client_id={FsConfig.AppID}&redirect_uri={redirect_uri}&scope={socope}&state={redirectParameter}";
+            var scope = HttpUtility.UrlEncode(Scope);
+            return $"{url}?client_id={FsConfig.AppID}&redirect_uri={redirect_uri}&scope={scope}&state={redirectParameter}";
         }
 
         /// <summary>
