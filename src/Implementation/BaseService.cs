@@ -4,6 +4,7 @@ using NormeLor.Frame.Core.Common.Model;
 using NormeLor.Frame.Core.Services;
 using NormeLor.Service.Plugin.Caches;
 using NormeLor.Service.Plugin.FeiShu.Model;
+using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
@@ -45,7 +46,7 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
                     // the asynchronous call.
                     _token = _FsTokenService.ShowTenantAccessTokenRedisAsync().Result.Code;
                 }
-                string body = NormeLor.Frame.Core.Common.Helper.StringHelper.Serialize(Post);
+                string body = StringHelper.Serialize(Post);
                 // Url is a relative path such as "open-apis/…". WebSite must end with a slash, or
                 // the joined URL breaks.
                 string url = FsConfig.WebSite + Url;
@@ -54,16 +55,16 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
                 // A method not listed here sends nothing and returns an empty result.
                 switch (httpMethod)
                 {
-                    case HttpMethodStatus.Post: { result = NormeLor.Frame.Core.Common.Helper.WebBaseTHelper.HttpClientPost<T>(url, body, _headers, "application/json"); break; }
-                    case HttpMethodStatus.Get: { result = NormeLor.Frame.Core.Common.Helper.WebBaseTHelper.HttpClientGet<T>(url, _headers, "application/json"); break; }
-                    case HttpMethodStatus.Patch: { result = NormeLor.Frame.Core.Common.Helper.WebBaseTHelper.HttpClientPatch<T>(url, body, _headers, "application/json"); break; }
-                    case HttpMethodStatus.Delete: { result = NormeLor.Frame.Core.Common.Helper.WebBaseTHelper.HttpClientDelete<T>(url, body, _headers, "application/json"); break; }
+                    case HttpMethodStatus.Post: { result = WebBaseTHelper.HttpClientPost<T>(url, body, _headers, "application/json"); break; }
+                    case HttpMethodStatus.Get: { result = WebBaseTHelper.HttpClientGet<T>(url, _headers, "application/json"); break; }
+                    case HttpMethodStatus.Patch: { result = WebBaseTHelper.HttpClientPatch<T>(url, body, _headers, "application/json"); break; }
+                    case HttpMethodStatus.Delete: { result = WebBaseTHelper.HttpClientDelete<T>(url, body, _headers, "application/json"); break; }
                 }
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
                 // The log line contains the full serialised request body.
-                result.Msg = $"HttpPost:{System.DateTime.Now} Url:{Url} HttpMethod:{httpMethod}  Post:{NormeLor.Frame.Core.Common.Helper.StringHelper.Serialize(Post)}  {ex.Message}";
+                result.Msg = $"HttpPost:{DateTime.Now} Url:{Url} HttpMethod:{httpMethod}  Post:{StringHelper.Serialize(Post)}  {ex.Message}";
                 _logger.LogError(result.Msg);
                 return result;
             }
@@ -82,22 +83,22 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
                 string _token = token;
                 // An empty or null token makes it use the cached tenant token.
                 if (string.IsNullOrEmpty(token)) { _token = (await _FsTokenService.ShowTenantAccessTokenRedisAsync()).Code; }
-                string body = NormeLor.Frame.Core.Common.Helper.StringHelper.Serialize(Post);
+                string body = StringHelper.Serialize(Post);
                 string url = FsConfig.WebSite + Url;
                 IDictionary<string, string> _headers = new Dictionary<string, string>();
                 _headers.Add("Authorization", "Bearer " + _token);
                 switch (httpMethod)
                 {
                     // Each case awaits the helper that matches the HTTP verb.
-                    case HttpMethodStatus.Post: { result = await Frame.Core.Common.Helper.WebBaseTHelper.HttpClientPostAsync<T>(url, body, _headers, "application/json"); break; }
-                    case HttpMethodStatus.Get: { result = await Frame.Core.Common.Helper.WebBaseTHelper.HttpClientGetAsync<T>(url, _headers, "application/json"); break; }
-                    case HttpMethodStatus.Patch: { result = await Frame.Core.Common.Helper.WebBaseTHelper.HttpClientPatchAsync<T>(url, body, _headers, "application/json"); break; }
-                    case HttpMethodStatus.Delete: { result = await Frame.Core.Common.Helper.WebBaseTHelper.HttpClientDeleteAsync<T>(url, body, _headers, "application/json"); break; }
+                    case HttpMethodStatus.Post: { result = await WebBaseTHelper.HttpClientPostAsync<T>(url, body, _headers, "application/json"); break; }
+                    case HttpMethodStatus.Get: { result = await WebBaseTHelper.HttpClientGetAsync<T>(url, _headers, "application/json"); break; }
+                    case HttpMethodStatus.Patch: { result = await WebBaseTHelper.HttpClientPatchAsync<T>(url, body, _headers, "application/json"); break; }
+                    case HttpMethodStatus.Delete: { result = await WebBaseTHelper.HttpClientDeleteAsync<T>(url, body, _headers, "application/json"); break; }
                 }
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
-                result.Msg = $"HttpAsync:{System.DateTime.Now} Url:{Url} HttpMethod:{httpMethod}  Post:{NormeLor.Frame.Core.Common.Helper.StringHelper.Serialize(Post)}  {ex.Message}";
+                result.Msg = $"HttpAsync:{DateTime.Now} Url:{Url} HttpMethod:{httpMethod}  Post:{StringHelper.Serialize(Post)}  {ex.Message}";
                 _logger.LogError(result.Msg);
                 return result;
             }

@@ -47,7 +47,6 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
             {
                 string filecon = "config/FeiShu.json";
                 ConfigHelper configHelper = new ConfigHelper();
-                FsConfig result = new FsConfig();
                 try
                 {
                     Config = configHelper.Reader<FsConfig>(filecon);
@@ -95,8 +94,7 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
             // result is returned instead.
             if (!Config.IsAuthorize)
             {
-                string baseurl = FsConfig.WebSite;
-                string url = baseurl + "open-apis/auth/v3/tenant_access_token/internal";
+                string url = FsConfig.WebSite + "open-apis/auth/v3/tenant_access_token/internal";
 
 
 
@@ -106,7 +104,7 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
                     var resdic = new { app_id = FsConfig.AppID, app_secret = FsConfig.AppSecret };
                     var reqstr = StringHelper.Serialize(resdic);
                   
-                    var jsons = Frame.Core.Common.Helper.WebBaseTHelper.HttpClientPost<FsTokenReqlyInfo>(url, reqstr);
+                    var jsons = WebBaseTHelper.HttpClientPost<FsTokenReqlyInfo>(url, reqstr);
                     if (jsons.Success)
                     {
 
