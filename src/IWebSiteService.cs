@@ -14,10 +14,10 @@ namespace NormeLor.Service.Plugin.FeiShu
 
         string WebAuthorizeUrl(FsConfig FsConfig, string redirectUrl, string redirectParameter, string Scope = "");
 
-        Task<ResultBaseModel> ShowUserInfoRedisAsync(string name);
+        Task<ResultBaseModel> ShowUserInfoRedisAsync(string user_id);
 
         Task<ResultBaseTModel<WebPassportUserInfoReqly>> ShowUserInfoQRAsync(FsConfig FsConfig, string Code, string redirect_uri);
 
-        Task<ResultBaseModel> ShowUserInfoQRRedisAsync(string name);
+        Task<ResultBaseModel> ShowUserInfoQRRedisAsync(string user_id);
     }
 }

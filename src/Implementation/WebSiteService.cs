@@ -329,14 +329,14 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
 
         #endregion
 
-        public async Task<ResultBaseModel> ShowUserInfoRedisAsync(string name)
+        public async Task<ResultBaseModel> ShowUserInfoRedisAsync(string user_id)
         {
-            return await ShowUserInfoRedisAsync(RedisKey, name); 
+            return await ShowUserInfoRedisAsync(RedisKey, user_id); 
         }
 
-        public async Task<ResultBaseModel> ShowUserInfoQRRedisAsync(string name)
+        public async Task<ResultBaseModel> ShowUserInfoQRRedisAsync(string user_id)
         {
-            return await ShowUserInfoRedisAsync(RedisQRKey,name);
+            return await ShowUserInfoRedisAsync(RedisQRKey,user_id);
         }
 
 
@@ -344,10 +344,10 @@ namespace NormeLor.Service.Plugin.FeiShu.Implementation
         /// Reads a cached token result. A missing entry, or one whose Msg expiry time has passed,
         /// gives Success false.
         /// </summary>
-        private async Task<ResultBaseModel> ShowUserInfoRedisAsync(string redisKey, string name)
+        private async Task<ResultBaseModel> ShowUserInfoRedisAsync(string redisKey, string user_id)
         {
             ResultBaseModel result = new ResultBaseModel();
-            ResultBaseModel res = await redisCachesService.HashGetAsync(redisKey, name, default(ResultBaseModel));
+            ResultBaseModel res = await redisCachesService.HashGetAsync(redisKey, user_id, default(ResultBaseModel));
             if (res == null)
             {
                 result.Msg = "缓存不存在";
